@@ -96,6 +96,10 @@ public class GamePlay : MonoBehaviour
 	void FixedUpdate ()
 	{
 		step = 1f * Time.deltaTime; 
+		// A reset puts the bus back on its wheels where it stands, keeping its heading.
+		if (GameConstants.reset) {
+			transform.eulerAngles = new Vector3 (0, transform.eulerAngles.y, 0);
+		}
 	    
 		// While parked or repairing, the brake is held, throttle is zero and the bus is pinned to
 		// the parking spot in the horizontal plane.
