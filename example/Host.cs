@@ -85,7 +85,7 @@ public static class Host
 		StringBuilder screen = new StringBuilder ("scene " + Application.loadedLevelName + "\n");
 		foreach (GameObject root in Engine.objects.Where (o => o.transform.parent == null))
 			Show (root.transform, "", screen);
-		screen.Append ("loading overlay " + (LoadingScreen46.shown ? "up" : "down") + "\nsaved");
+		screen.Append ("saved");
 		foreach (var saved in PlayerPrefs.saved)
 			screen.Append (" " + saved.Key + "=" + saved.Value);
 		return screen.ToString ();

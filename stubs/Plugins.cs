@@ -1,6 +1,6 @@
 // Small working replacements for the plug-ins the menu and levels call: PlayerPrefsX (bools kept in
 // PlayerPrefs), CameraFade (a fade run in game time that calls back when it ends) and
-// LoadingScreen46 (the loading overlay's flag). Nothing is drawn.
+// LoadingScreen46 (the loading overlay). Nothing is drawn.
 using System;
 using UnityEngine;
 
@@ -39,17 +39,20 @@ public class CameraFade : MonoBehaviour
 	}
 }
 
+/// <summary>
+/// The overlay is an object of the scene it is raised in, so it goes with that scene.
+/// </summary>
 public static class LoadingScreen46
 {
-	public static bool shown;
-
 	public static void show ()
 	{
-		shown = true;
+		new GameObject ("LoadingScreen");
 	}
 
 	public static void hide ()
 	{
-		shown = false;
+		GameObject overlay = GameObject.Find ("LoadingScreen");
+		if (overlay != null)
+			UnityEngine.Object.Destroy (overlay);
 	}
 }
