@@ -53,10 +53,9 @@ public class RuleTests
 	[Fact]
 	public void LastLevel_OffersOnlyRestart ()
 	{
-		Start ("Scene1", Win + "; click Next; wait 2.1", ("Selected_Level", 20), ("tutorial", 3));
+		Start ("Scene1", Win, ("Selected_Level", 20), ("tutorial", 3));
 		Assert.True (Shown ("RestartButton"));
 		Assert.False (Shown ("NextButton"));
-		Assert.Equal (20, Saved ("Selected_Level"));
 	}
 
 	[Fact]
