@@ -150,7 +150,6 @@ public class GameCompleteScript : MonoBehaviour {
 			HitPerson_Dialog.SetActive(true);
 		} else if(GameConstants.TimeUp == true)
 		{
-			AdMediator.showInterstitial();
 			TimeUp_Dialog.SetActive(true);
 		}
 		// Stopping time last freezes the scene behind the failure dialog.

@@ -137,10 +137,15 @@ public class JobTests
 	[InlineData ("hit 34", "GameFail")]
 	public void LoseLevel_ShowsItsDialogAndStopsTime (string commands, string dialog)
 	{
+		var stderr = System.Console.Error;
+		var log = new System.IO.StringWriter ();
+		System.Console.SetError (log);
 		Start ("Scene1", commands, ("tutorial", 3));
+		System.Console.SetError (stderr);
 		Assert.True (Shown (dialog));
 		Assert.Equal ("0", Text ("Earning"));
 		Assert.Equal (0, Time.timeScale);
+		Assert.Single (log.ToString ().Split ('\n'), line => line == "ad: an interstitial would show");
 	}
 
 	[Fact]
