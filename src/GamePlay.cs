@@ -318,9 +318,8 @@ public class GamePlay : MonoBehaviour
 		for (int i = 0; i < TotalPassengers; i++) {
 		
 			TotalPass [i] = PassengerParent.transform.GetChild (i).gameObject;
-			GameObject temp = PassengerParent.transform.GetChild (i).gameObject;
-			temp.transform.LookAt (MoveTo);
-			temp.GetComponent<Animation> ().CrossFade ("walk");
+			TotalPass [i].transform.LookAt (MoveTo);
+			TotalPass [i].GetComponent<Animation> ().CrossFade ("walk");
 		}
 		while (TotalPassengers > 0) {
 		
