@@ -54,7 +54,6 @@ public class GameConstants : MonoBehaviour
 		if (hex.Length == 8) {
 			a = byte.Parse (hex.Substring (6, 2), NumberStyles.HexNumber);
 		}
-		Color32 color = new Color32 (r, g, b, a);
-		return color;
+		return new Color32 (r, g, b, a);
 	}
 }
