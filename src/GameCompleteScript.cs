@@ -220,7 +220,7 @@ public class GameCompleteScript : MonoBehaviour {
 	public void Next ()
 	{
 		// A stored value of 1 becomes 2 once the player moves on to the next level.
-		if (PlayerPrefs.GetInt ("NewCB") == 1f) {
+		if (PlayerPrefs.GetInt ("NewCB") == 1) {
 			PlayerPrefs.SetInt ("NewCB", 2);
 		}
 		Time.timeScale = 1f;
